@@ -1,0 +1,7 @@
+public enum SlideDirection
+{
+    /// <summary>
+    /// Four axis-aligned slide directions, with no diagonals.
+    /// </summary>
+    Up, Down, Left, Right
+}
