@@ -75,8 +75,7 @@ public class Card : MonoBehaviour
 
             //We don't do z, since perspective camera
 
-            newPos.z = -2;
-            // z is forced to -2 every frame, so if the target's z differs the loop never finishes.
+            newPos.z = desiredPosition.z;
             transform.position = newPos;
 
             yield return null;
