@@ -102,9 +102,9 @@ namespace UnityEngine
                 script.Send("Start");
             }
             foreach (Routine routine in routines.Where(r => !r.atEndOfFrame && r.frame < frameCount && r.due <= Time.time).ToList())
-                Resume(routine);
+                Step(routine);
             foreach (Routine routine in routines.Where(r => r.atEndOfFrame).ToList())
-                Resume(routine);
+                Step(routine);
             Input.EndFrame();
         }
 
@@ -130,15 +130,11 @@ namespace UnityEngine
             }
         }
 
-        static void Resume(Routine routine)
-        {
-            if (!routine.stopped)
-                Step(routine);
-        }
-
-        /// <summary>Runs a coroutine to its next yield and notes when it is due again.</summary>
+        /// <summary>Runs a coroutine, unless stopped since, to its next yield and notes when it is due again.</summary>
         internal static void Step(Routine routine)
         {
+            if (routine.stopped)
+                return;
             if (!routines.Contains(routine))
                 routines.Add(routine);
             if (!routine.body.MoveNext() || routine.stopped)

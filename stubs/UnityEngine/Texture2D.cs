@@ -40,9 +40,9 @@ namespace UnityEngine
         /// <summary>Copies the screen's source rectangle, black as nothing draws on it, to (destX, destY).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            int columns = System.Math.Min((int)source.width, width - destX);
             for (int y = 0; y < (int)source.height && destY + y < height; y++)
-                for (int x = 0; x < (int)source.width && destX + x < width; x++)
-                    System.Array.Clear(pixels, ((destY + y) * width + destX + x) * 3, 3);
+                System.Array.Clear(pixels, ((destY + y) * width + destX) * 3, columns * 3);
         }
 
         /// <summary>Unity uploads the pixels to the graphics card here; there is none.</summary>
