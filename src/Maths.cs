@@ -6,9 +6,9 @@ public static class Maths
     /// <summary>
     /// Single-precision radian constants for pi/4, pi/2 and 2*pi.
     /// </summary>
-    public const float quarterPi = 0.7853982f;
-    public const float halfPi = 1.5707964f;
-    public const float twoPi = 6.2831855f;
+    public const float quarterPi = Mathf.PI / 4f;
+    public const float halfPi = Mathf.PI / 2f;
+    public const float twoPi = Mathf.PI * 2f;
 
     /// <summary>
     /// Angle is in radians, measured anticlockwise from +x. The result has z = 0.

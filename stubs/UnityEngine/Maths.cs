@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float Rad2Deg = 180f / MathF.PI;
+        public const float PI = MathF.PI;
+        public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) => MathF.Abs(f);
         public static float Sin(float f) => MathF.Sin(f);
