@@ -659,7 +659,7 @@ public class CardGrid : MonoBehaviour
         MergeCards(newCards, cardsToMerge);
         RemoveWhiteCards(newCards);
         // Random.Range with ints excludes the upper bound, so this picks index 0, 1 or 2.
-        SlideInNewCard(newCards, dir, CardColours.PrimaryColours[Random.Range(0,3)]);
+        SlideInNewCard(newCards, dir, CardColours.PrimaryColours[Random.Range(0, CardColours.PrimaryColours.Length)]);
         // Swapped in last, because the steps above read the old grid throughout.
         cards = newCards;
     }
