@@ -236,30 +236,30 @@ public class CardGrid : MonoBehaviour
                     }
 
                     //boundary card has lost a place to slide
-                    IntVector2 current = new IntVector2(x, y - 1);
+                    IntVector2 boundary = new IntVector2(x, y - 1);
                     // Example with a valid trio at y 0, 1, 2: y 2 gets Up 2 and y 1 gets Up 1
                     // (added here if not already set), so all three meet at y 0. A card at y 3
                     // then gets Up 2 and lands on y 1. Dictionary.Add throws on a duplicate key,
                     // hence the check.
                     if (amount == 2)
                     {
-                        if (!result.ContainsKey(current) || !result[current].ContainsKey(SlideDirection.Up))
+                        if (!result.ContainsKey(boundary) || !result[boundary].ContainsKey(SlideDirection.Up))
                         {
-                            if (!result.ContainsKey(current))
-                                result.Add(current, new Dictionary<SlideDirection, int>());
-                            result[current].Add(SlideDirection.Up, 1);
+                            if (!result.ContainsKey(boundary))
+                                result.Add(boundary, new Dictionary<SlideDirection, int>());
+                            result[boundary].Add(SlideDirection.Up, 1);
                         }
                     }
 
                     if ( amount > 0)
                     {
                         canSlide[SlideDirection.Up] = true;
-                        IntVector2 next = new IntVector2(x, y);
-                        if (!result.ContainsKey(next))
-                            result.Add(next, new Dictionary<SlideDirection, int>());
+                        IntVector2 current = new IntVector2(x, y);
+                        if (!result.ContainsKey(current))
+                            result.Add(current, new Dictionary<SlideDirection, int>());
                         // Each card is visited once per direction, and boundary entries only go to
                         // cells already passed, so this Add never meets a duplicate.
-                        result[next].Add(SlideDirection.Up, amount);
+                        result[current].Add(SlideDirection.Up, amount);
                     }
                         
                 }
@@ -333,24 +333,24 @@ public class CardGrid : MonoBehaviour
                     }
 
                     //boundary card has lost a place to slide
-                    IntVector2 current = new IntVector2(x, y + 1);
+                    IntVector2 boundary = new IntVector2(x, y + 1);
                     if (amount == 2)
                     {
-                        if (!result.ContainsKey(current) || !result[current].ContainsKey(SlideDirection.Down))
+                        if (!result.ContainsKey(boundary) || !result[boundary].ContainsKey(SlideDirection.Down))
                         {
-                            if (!result.ContainsKey(current))
-                                result.Add(current, new Dictionary<SlideDirection, int>());
-                            result[current].Add(SlideDirection.Down, 1);
+                            if (!result.ContainsKey(boundary))
+                                result.Add(boundary, new Dictionary<SlideDirection, int>());
+                            result[boundary].Add(SlideDirection.Down, 1);
                         }
                     }
 
                     if (amount > 0)
                     {
                         canSlide[SlideDirection.Down] = true;
-                        IntVector2 next = new IntVector2(x, y);
-                        if (!result.ContainsKey(next))
-                            result.Add(next, new Dictionary<SlideDirection, int>());
-                        result[next].Add(SlideDirection.Down, amount);
+                        IntVector2 current = new IntVector2(x, y);
+                        if (!result.ContainsKey(current))
+                            result.Add(current, new Dictionary<SlideDirection, int>());
+                        result[current].Add(SlideDirection.Down, amount);
                     }
                 }
             }
@@ -425,24 +425,24 @@ public class CardGrid : MonoBehaviour
                     }
 
                     //boundary card has lost a place to slide
-                    IntVector2 current = new IntVector2(x - 1, y);
+                    IntVector2 boundary = new IntVector2(x - 1, y);
                     if (amount == 2)
                     {
-                        if (!result.ContainsKey(current) || !result[current].ContainsKey(SlideDirection.Left))
+                        if (!result.ContainsKey(boundary) || !result[boundary].ContainsKey(SlideDirection.Left))
                         {
-                            if (!result.ContainsKey(current))
-                                result.Add(current, new Dictionary<SlideDirection, int>());
-                            result[current].Add(SlideDirection.Left, 1);
+                            if (!result.ContainsKey(boundary))
+                                result.Add(boundary, new Dictionary<SlideDirection, int>());
+                            result[boundary].Add(SlideDirection.Left, 1);
                         }
                     }
 
                     if (amount > 0)
                     {
                         canSlide[SlideDirection.Left] = true;
-                        IntVector2 next = new IntVector2(x, y);
-                        if (!result.ContainsKey(next))
-                            result.Add(next, new Dictionary<SlideDirection, int>());
-                        result[next].Add(SlideDirection.Left, amount);
+                        IntVector2 current = new IntVector2(x, y);
+                        if (!result.ContainsKey(current))
+                            result.Add(current, new Dictionary<SlideDirection, int>());
+                        result[current].Add(SlideDirection.Left, amount);
                     }
                 }
             }
@@ -515,24 +515,24 @@ public class CardGrid : MonoBehaviour
                     }
 
                     //boundary card has lost a place to slide
-                    IntVector2 current = new IntVector2(x + 1, y);
+                    IntVector2 boundary = new IntVector2(x + 1, y);
                     if (amount == 2)
                     {
-                        if (!result.ContainsKey(current) || !result[current].ContainsKey(SlideDirection.Right))
+                        if (!result.ContainsKey(boundary) || !result[boundary].ContainsKey(SlideDirection.Right))
                         {
-                            if (!result.ContainsKey(current))
-                                result.Add(current, new Dictionary<SlideDirection, int>());
-                            result[current].Add(SlideDirection.Right, 1);
+                            if (!result.ContainsKey(boundary))
+                                result.Add(boundary, new Dictionary<SlideDirection, int>());
+                            result[boundary].Add(SlideDirection.Right, 1);
                         }
                     }
 
                     if (amount > 0)
                     {
                         canSlide[SlideDirection.Right] = true;
-                        IntVector2 next = new IntVector2(x, y);
-                        if (!result.ContainsKey(next))
-                            result.Add(next, new Dictionary<SlideDirection, int>());
-                        result[next].Add(SlideDirection.Right, amount);
+                        IntVector2 current = new IntVector2(x, y);
+                        if (!result.ContainsKey(current))
+                            result.Add(current, new Dictionary<SlideDirection, int>());
+                        result[current].Add(SlideDirection.Right, amount);
                     }
                 }
             }
@@ -761,15 +761,14 @@ public class CardGrid : MonoBehaviour
     /// </summary>
     void CompleteCardSlide(Card[,] cardGrid, Card card, SlideDirection dir, int amount, Dictionary<IntVector2, List<Card>> cardsToMerge)
     {
-        IntVector2 currentGridPos = card.GridPosition;
-        currentGridPos = currentGridPos + SlideDirections.GetIntVector2(dir) * amount;
-        if (cardsToMerge.ContainsKey(currentGridPos))
+        IntVector2 targetGridPos = card.GridPosition + SlideDirections.GetIntVector2(dir) * amount;
+        if (cardsToMerge.ContainsKey(targetGridPos))
         {
-            cardsToMerge[currentGridPos].Add(card);
+            cardsToMerge[targetGridPos].Add(card);
         }
         else
         {
-            AddCardToPosition(cardGrid, card, currentGridPos, card.Colour);
+            AddCardToPosition(cardGrid, card, targetGridPos, card.Colour);
         }
     }
 
@@ -780,15 +779,15 @@ public class CardGrid : MonoBehaviour
     /// </summary>
     void MergeCards(Card[,] newCards, Dictionary<IntVector2, List<Card>> cardsToMerge)
     {
-        foreach (var card in cardsToMerge.Keys)
+        foreach (var gridPos in cardsToMerge.Keys)
         {
-            if (cardsToMerge[card].Count == 3)
+            if (cardsToMerge[gridPos].Count == 3)
             {
-                CardColour colour = CardColours.AddColours(cardsToMerge[card][0].Colour, cardsToMerge[card][1].Colour, cardsToMerge[card][2].Colour);
+                CardColour colour = CardColours.AddColours(cardsToMerge[gridPos][0].Colour, cardsToMerge[gridPos][1].Colour, cardsToMerge[gridPos][2].Colour);
                 if (colour == CardColour.White)
                 {
                     //also award points for white
-                    if (CardColours.SecondaryColours.Contains(cardsToMerge[card][0].Colour))
+                    if (CardColours.SecondaryColours.Contains(cardsToMerge[gridPos][0].Colour))
                         game.AddScore(whiteCMYScore);
                     else
                         game.AddScore(whiteRGBScore);
@@ -797,30 +796,30 @@ public class CardGrid : MonoBehaviour
                 else
                 {
                     //award points for triple
-                    if (CardColours.SecondaryColours.Contains(cardsToMerge[card][0].Colour))
+                    if (CardColours.SecondaryColours.Contains(cardsToMerge[gridPos][0].Colour))
                         game.AddScore(tripleSecondaryScore);
                     else
                         game.AddScore(triplePrimaryScore);
                 }
                 // A white card is placed like any other and taken off afterwards by
                 // RemoveWhiteCards.
-                AddCardToPosition(newCards, cardsToMerge[card][0], card, colour);
+                AddCardToPosition(newCards, cardsToMerge[gridPos][0], gridPos, colour);
             }
-            else if (cardsToMerge[card].Count == 2)
+            else if (cardsToMerge[gridPos].Count == 2)
             {
                 //award points for pairs
                 game.AddScore(primaryPairScore);
-                AddCardToPosition(newCards, cardsToMerge[card][0], card, CardColours.AddColours(cardsToMerge[card][0].Colour, cardsToMerge[card][1].Colour, CardColour.Invalid));
+                AddCardToPosition(newCards, cardsToMerge[gridPos][0], gridPos, CardColours.AddColours(cardsToMerge[gridPos][0].Colour, cardsToMerge[gridPos][1].Colour, CardColour.Invalid));
             }
-            else if (cardsToMerge[card].Count > 1)
+            else if (cardsToMerge[gridPos].Count > 1)
             {
                 // With more than three cards, card 0 keeps its own colour and the extras are still
                 // deactivated below.
-                Debug.LogError("Bad number of cards to merge: " + cardsToMerge[card].Count);
+                Debug.LogError("Bad number of cards to merge: " + cardsToMerge[gridPos].Count);
             }
-            for (int i = 1; i < cardsToMerge[card].Count; i++)
+            for (int i = 1; i < cardsToMerge[gridPos].Count; i++)
             {
-                cardsToMerge[card][i].gameObject.SetActive(false);
+                cardsToMerge[gridPos][i].gameObject.SetActive(false);
             }
         }
     }
