@@ -20,7 +20,7 @@ public class Card : MonoBehaviour
         cardLight = GetComponentInChildren<Light>();
     }
 
-    //Called by cardgenerator
+    //Called by CardGrid
     public void SetInGrid(IntVector2 gridPosition, CardColour colour)
     {
         GridPosition = gridPosition;

@@ -71,7 +71,7 @@ public class CardGrid : MonoBehaviour
         PlaceCardsToStart();
         StartTurn();
     }
-   void PlaceCardsToStart()
+    void PlaceCardsToStart()
     {
         for (int i = 0; i < cardsToStart; i++)
         {
@@ -720,7 +720,7 @@ public class CardGrid : MonoBehaviour
                 newCard.transform.position = newPos;
                 AddCardToPosition(cardGrid, newCard, new IntVector2(0, yPos), colour);
                 break;
-             case SlideDirection.Left:
+            case SlideDirection.Left:
                 for (int y = 0; y < sizeY; y++)
                 {
                     if (cardGrid[sizeX - 1, y] == null)

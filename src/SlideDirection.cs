@@ -1,7 +1,7 @@
+/// <summary>
+/// Four axis-aligned slide directions, with no diagonals.
+/// </summary>
 public enum SlideDirection
 {
-    /// <summary>
-    /// Four axis-aligned slide directions, with no diagonals.
-    /// </summary>
     Up, Down, Left, Right
 }
