@@ -658,8 +658,7 @@ public class CardGrid : MonoBehaviour
         // gone before the entry cell is chosen.
         MergeCards(newCards, cardsToMerge);
         RemoveWhiteCards(newCards);
-        // Random.Range with ints excludes the upper bound, so this picks index 0, 1 or 2.
-        SlideInNewCard(newCards, dir, CardColours.PrimaryColours[Random.Range(0, CardColours.PrimaryColours.Length)]);
+        SlideInNewCard(newCards, dir, CardColours.RandomPrimary());
         // Swapped in last, because the steps above read the old grid throughout.
         cards = newCards;
     }
